@@ -16,7 +16,7 @@ public class ConfigTeclas : MonoBehaviour {
     public int intKey;
     KeyCode _key;    
     Text t_tecla;    
-    static bool _isAssign;
+    static bool _isAssign = true;
     static Buttons[] control = null;
     static string _path;
     
