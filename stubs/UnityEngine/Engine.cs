@@ -30,7 +30,7 @@ namespace UnityEngine
                 copy.components.Add(k);
             }
             copy.transform = (Transform)copy.components[0];
-            Engine.Wake(copy.components);
+            Engine.Send(copy.components, "Awake");
             return copy;
         }
 
@@ -201,10 +201,11 @@ namespace UnityEngine
                 routines.Add((owner, routine, frame, routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0f));
         }
 
-        internal static void Wake(IEnumerable<Component> components)
+        // Sends a message to the scripts among these components that are still there.
+        internal static void Send(IEnumerable<Component> components, string message, params object[] args)
         {
             foreach (var b in components.OfType<MonoBehaviour>().ToList())
-                if (!b.destroyed) b.Send("Awake");
+                if (!b.destroyed) b.Send(message, args);
         }
 
         static void Each(string message)
@@ -233,16 +234,10 @@ namespace UnityEngine
                     if (!(a.isTrigger || b.isTrigger) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
-                    Enter(a, b);
-                    Enter(b, a);
+                    Send(a.gameObject.components, "OnTriggerEnter2D", b);
+                    Send(b.gameObject.components, "OnTriggerEnter2D", a);
                 }
             touching = now;
-        }
-
-        static void Enter(Collider2D self, Collider2D other)
-        {
-            foreach (var b in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (!b.destroyed) b.Send("OnTriggerEnter2D", other);
         }
 
         // Destroys every object not kept, then builds the scene and wakes what the builder made.
@@ -253,7 +248,7 @@ namespace UnityEngine
             objects.Where(o => !o.kept).ToList().ForEach(Object.DestroyImmediate);
             var before = objects.ToList();
             SceneManagement.SceneManager.builders[index]();
-            Wake(objects.Except(before).SelectMany(o => o.components));
+            Send(objects.Except(before).SelectMany(o => o.components), "Awake");
         }
     }
 }
