@@ -16,13 +16,15 @@ public class ConfigTeclas : MonoBehaviour {
     public int intKey;
     KeyCode _key;    
     Text t_tecla;    
-    static bool _isAssign = true;
+    static bool _isAssign;
     static Buttons[] control = null;
     static string _path;
     
     
     private void Awake()
     {
+        // No button listens when the screen opens, even one left listening when it last closed.
+        _isAssign = true;
         // Loaded in Awake so control is filled before any Start reads it.
         Cargar();
     }
@@ -129,7 +131,7 @@ public class ConfigTeclas : MonoBehaviour {
 
     /// <summary>
     /// Android uses persistentDataPath. Windows editor, Windows player and WebGL use dataPath. Any
-    /// other platform falls back to the root directory.
+    /// other platform uses persistentDataPath too.
     /// </summary>
     static string GetPath(string fileName)
     {
@@ -149,7 +151,7 @@ public class ConfigTeclas : MonoBehaviour {
                 return Application.dataPath + "/" + fileName;
 
             default:
-                return "/" + fileName;
+                return Application.persistentDataPath + "/" + fileName;
 
         }
     }

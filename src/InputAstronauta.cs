@@ -38,10 +38,8 @@ public class InputAstronauta : MonoBehaviour
 			// The key press is latched until FixedUpdate consumes it, so a press between physics
 			// steps is not lost.
 			_jump = Input.GetKeyDown (Control.k_jump);
-		}
-		else
-		{
-			SaltoAS.Play();
+			if (_jump)
+				SaltoAS.Play();
 		}
 	}
 

@@ -99,6 +99,11 @@ public class JuegoTests
         Guardadas((1, 5, KeyCode.D));
         Abrir(3);
         Assert.Equal("D", Etiqueta("Tecla1.5"));
+        // Left while listening: the screen opens again with no button listening.
+        Click("Tecla1.5");
+        Engine.Run(0.2f);
+        Click("Volver");
+        Click("Opciones");
 
         Click("Tecla1.5");
         Engine.Run(0.2f);
@@ -161,6 +166,7 @@ public class JuegoTests
 
         Pulsar(0.1f, KeyCode.UpArrow);
         Assert.Equal(10f, Velocidad(0).y);
+        Assert.Equal(1, Objeto("Astronauta 0").GetComponent<InputAstronauta>().SaltoAS.plays);
         Objeto("Piso").tag = "Player";
         Pulsar(0.1f, KeyCode.UpArrow);
         Assert.Equal(10f, Velocidad(0).y);
