@@ -16,11 +16,11 @@ public class Astronauta : MonoBehaviour {
     bool _facingRight = true;
     Animator _anim;
     Rigidbody2D _rb;
-    bool _isShooting; 
+    bool _isStunned; 
 
-    public bool isShooting {
-        get { return _isShooting; }
-        set { _isShooting = value; }
+    public bool isStunned {
+        get { return _isStunned; }
+        set { _isStunned = value; }
     }
 
     private void Awake()
@@ -38,14 +38,14 @@ public class Astronauta : MonoBehaviour {
     
 
     /// <summary>
-    /// Reuses the shooting flag. While it is set, Move keeps the current velocity instead of
-    /// applying input, but jumping and flipping still happen.
+    /// Sets the stun flag for seg seconds. While it is set, Move keeps the current velocity
+    /// instead of applying input, but jumping and flipping still happen.
     /// </summary>
     public IEnumerator Stun(float seg)
     {
-        _isShooting = true;
+        _isStunned = true;
         yield return new WaitForSeconds(seg);
-        _isShooting = false;        
+        _isStunned = false;        
     }
 
     bool IsGrounded()
@@ -68,7 +68,7 @@ public class Astronauta : MonoBehaviour {
     {
         _anim.SetFloat("Speed", Mathf.Abs(move));
         
-        if (!_isShooting)
+        if (!_isStunned)
             _rb.velocity = new Vector2(move * MaxSpeed, _rb.velocity.y);
         else
             _rb.velocity = new Vector2(_rb.velocity.x, _rb.velocity.y);

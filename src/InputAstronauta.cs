@@ -96,7 +96,7 @@ public class InputAstronauta : MonoBehaviour
 			// A player's own shot never stuns or pushes them.
 			if(col.GetComponent<Disparo>() != _disparo)
 			{
-				_character.isShooting = true;
+				_character.isStunned = true;
 				StartCoroutine(_character.Stun(2f));
 
 				Vector2 FuerzaAplicada = col.GetComponent<Disparo>().FuerzaAplicada;
