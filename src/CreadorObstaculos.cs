@@ -44,16 +44,16 @@ public class CreadorObstaculos : MonoBehaviour {
 
 		for(int i = 0; i < cant; i++) {
 			GameObject go = ReciclarObjeto();
-			Vector2 rareRandom;
+			Vector2 randomPosition;
 			int limit = 0;
 			do {
-				rareRandom = new Vector2(
+				randomPosition = new Vector2(
 					Random.Range(x1, x2),
 					isUp ? y2 : Random.Range(y1, y2));
 				limit++;
-			} while (DistanciaSuelo(rareRandom, radio) && limit <= 100);
+			} while (DistanciaSuelo(randomPosition, radio) && limit <= 100);
 			limit = 0;
-			go.transform.position = rareRandom;
+			go.transform.position = randomPosition;
 			go.GetComponent<Suelo> ().StartAnimacion (seg);
 		}
 	}
