@@ -167,7 +167,7 @@ public class ConfigTeclas : MonoBehaviour {
             XmlTextReader r = new XmlTextReader(_path);
             // With no resolver, external entities and DTD references are not fetched.
             r.XmlResolver = null;
-            control = ((Buttons[])s.Deserialize(r));
+            control = (Buttons[])s.Deserialize(r);
             r.Close();
         }
         else

@@ -69,7 +69,7 @@ public class CreadorObstaculos : MonoBehaviour {
 		GameObject[] go = GameObject.FindGameObjectsWithTag ("Suelo");
 		int i = 0;
 		while (i < go.Length && (Origin == (Vector2)go [i].transform.position ||
-		       (Vector2.Distance (Origin, (Vector2)go [i].transform.position) >= r))) {
+		       (Vector2.Distance (Origin, go [i].transform.position) >= r))) {
 			i++;
 		}
 		return(i<go.Length);

@@ -18,7 +18,7 @@ public class Disparo : MonoBehaviour {
             
                 // Scales dir by c_MaxForce over the distance left, so it grows as the shot nears
                 // its target. For example, dir (1,0) at distance 0.5 gives (2,0).
-                return new Vector2(_dir.x,_dir.y)*c_MaxForce/Vector2.Distance(transform.position, _target);
+                return _dir*c_MaxForce/Vector2.Distance(transform.position, _target);
 
             
         }

@@ -99,10 +99,8 @@ public class InputAstronauta : MonoBehaviour
 				_character.isStunned = true;
 				StartCoroutine(_character.Stun(2f));
 
-				Vector2 FuerzaAplicada = col.GetComponent<Disparo>().FuerzaAplicada;
-
 				// The shot's force is added to the current velocity rather than replacing it.
-				GetComponent<Rigidbody2D>().velocity += FuerzaAplicada;
+				GetComponent<Rigidbody2D>().velocity += col.GetComponent<Disparo>().FuerzaAplicada;
 			}
 		}
 	}
