@@ -10,7 +10,7 @@ public class Suelo : MonoBehaviour
 
 	public void StartAnimacion(float seg)
 	{
-		StartCoroutine(FollowTarget(-5f, seg));
+		StartCoroutine(FollowTarget(FinalPos.y, seg));
 	}
 
 	IEnumerator FollowTarget(float FinalY, float sec)
